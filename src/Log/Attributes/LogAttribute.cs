@@ -1,0 +1,6 @@
+namespace Obrolia.Tools.Log.Attributes
+{
+    public class LogAttribute : Attribute
+    {
+    }
+}
