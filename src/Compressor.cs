@@ -4,7 +4,7 @@ using Obrolia.Tools.Log.Attributes;
 namespace Obrolia.Tools.Crypto
 {
     [Log]
-    public class Compressor : ICompressor
+    public class Compressor : Interfaces.ICompressor
     {
         public byte[] Compress(byte[] data)
         {

@@ -5,7 +5,7 @@ using System.Text;
 namespace Obrolia.Tools.Crypto
 {
     [Log]
-    public class Cypher : ICypher
+    public class Cypher : Interfaces.ICypher
     {
         public byte[] Encrypt(byte[] text, byte[] key, byte[] IV, int feedbackSize = 8)
         {

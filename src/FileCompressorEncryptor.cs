@@ -22,7 +22,7 @@ namespace Obrolia.Tools.Crypto
             _IV = IV;
         }
 
-        public void CompressAndEncryptFiles(ICypher cypher, List<(string fileName, byte[] content)> files, out byte[] encryptedZip)
+        public void CompressAndEncryptFiles(Interfaces.ICypher cypher, List<(string fileName, byte[] content)> files, out byte[] encryptedZip)
         {
             byte[] zipBytes;
             CreateZipInMemory(files, out zipBytes);
@@ -48,7 +48,7 @@ namespace Obrolia.Tools.Crypto
             zipBytes = memoryStream.ToArray();
         }
 
-        private void EncryptFile(ICypher cypher, byte[] inputBytes, out byte[] outputBytes)
+        private void EncryptFile(Interfaces.ICypher cypher, byte[] inputBytes, out byte[] outputBytes)
         {
             byte[] keyBytes = Convert.FromBase64String(_key);
             byte[] IVBytes = Convert.FromBase64String(_IV);

@@ -20,14 +20,14 @@ namespace Obrolia.Tools.Crypto
             _IV = IV;
         }
 
-        public void DecryptAndDecompressFiles(ICypher cypher, byte[] encryptedZip, out List<(string fileName, byte[] content)> outputFiles)
+        public void DecryptAndDecompressFiles(Interfaces.ICypher cypher, byte[] encryptedZip, out List<(string fileName, byte[] content)> outputFiles)
         {
             byte[] outputBytes;
             DecryptFile(cypher, encryptedZip, out outputBytes);
             ExtractZipEntries(outputBytes, out outputFiles);
         }
 
-        private void DecryptFile(ICypher cypher, byte[] inputBytes, out byte[] outputBytes)
+        private void DecryptFile(Interfaces.ICypher cypher, byte[] inputBytes, out byte[] outputBytes)
         {
             byte[] keyBytes = Convert.FromBase64String(_key);
             byte[] IVBytes = Convert.FromBase64String(_IV);
