@@ -25,7 +25,7 @@ public class FileCompressorEncryptor
 
         foreach (var file in files)
         {
-            var compressed = Compressor.Compress(File.ReadAllBytes(file));
+            var compressed = new Compressor().Compress(File.ReadAllBytes(file));
             File.WriteAllBytes("./CompressedData.txt", compressed);
             archive.CreateEntryFromFile("./CompressedData.txt", Path.GetFileName(file));
             File.Delete("./CompressedData.txt");

@@ -81,7 +81,7 @@ public class FileDecompressorDecryptor
                     var data = ms.ToArray(); // Odczytujemy wszystkie dane
 
                     // Dekompresja danych
-                    var decompressedData = Compressor.Decompress(data);
+                    var decompressedData = new Compressor().Decompress(data);
 
                     // Zapisujemy dekompresowane dane do pliku docelowego
                     File.WriteAllBytes(destinationPath, decompressedData);
